@@ -57,7 +57,7 @@ public class Magnet : MonoBehaviour {
     /// </summary>
     public void GetSubCoin(Vector3 pos)
     {
-        if (current == objs.Count-1)
+        if (current == objs.Count)
         {
             current = 0;
         }

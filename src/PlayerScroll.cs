@@ -139,7 +139,7 @@ public class PlayerScroll : MonoBehaviour
     public void GoToCloseFromLose(Transform t)
     {
 
-            float offs = t.position.x - scrollPosition.x;
+            float offs = Mathf.Abs(t.position.x - scrollPosition.x);
             Transform t1 = t;
             selected.GetComponent<PlayerController>().enabled = false;
             t1.GetComponent<PlayerController>().enabled = true;

@@ -424,7 +424,7 @@ public class SpawnController : MonoBehaviour
                 gb.transform.GetChild(i).transform.SetParent(par.transform);
                 // Reparenting takes the child out of gb's list and shifts later children down, so
                 // the scan starts over.
-                i = 0;
+                i = -1;
             }
         }
     }
