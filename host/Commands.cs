@@ -39,7 +39,7 @@ public static class Commands
                 held = null;
                 break;
             case "wait":
-                for (int i = 0; i < Mathf.FloorToInt(F(1) * 60) && !EngineLoop.quitRequested; i++)
+                for (int i = 0; i < Mathf.FloorToInt(F(1) * 60 + 0.5f) && !EngineLoop.quitRequested; i++)
                 {
                     Frame(held ?? default, held == null ? (TouchPhase?)null : TouchPhase.Stationary);
                 }
