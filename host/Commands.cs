@@ -7,6 +7,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
+    public const string usage = "commands: tap NAME | tap X Y | drag X1 Y1 X2 Y2 | press X Y | release | wait SECONDS | show";
     static Vector2? held;
 
     /// <summary>tap NAME, tap X Y, drag X1 Y1 X2 Y2, press X Y, release, wait SECONDS, show.</summary>
@@ -49,7 +50,7 @@ public static class Commands
                 Console.WriteLine("ball " + PlayerScroll.selected.name + " " + PlayerScroll.selected.position);
                 break;
             default:
-                Console.WriteLine("commands: tap NAME | tap X Y | drag X1 Y1 X2 Y2 | press X Y | release | wait SECONDS | show");
+                Console.WriteLine(usage);
                 break;
         }
     }

@@ -9,7 +9,7 @@ public static class Program
     {
         Scene.Build();
         EngineLoop.RunFrame();
-        Console.WriteLine("ready: tap NAME | tap X Y | drag X1 Y1 X2 Y2 | press X Y | release | wait SECONDS | show");
+        Console.WriteLine(Commands.usage);
         string line;
         while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)
         {

@@ -206,6 +206,7 @@ namespace UnityEngine
             foreach ((BoxCollider a, BoxCollider b) in pairs)
             {
                 string message = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
+                // The first send may hide either object, so both are checked again before the second.
                 if (a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
                 {
                     Send(a.gameObject, message, b);
