@@ -105,9 +105,9 @@ public class NetworkGlobalization : MonoBehaviour
             YesConnection();
 
 
-            // Only the first successful check in a session subtracts elapsed server minutes from
-            // restTime. Later checks only refresh LastOnline.
-            if (!isChekedOnline)
+            // Only the first successful check in a session while the prize is locked subtracts
+            // elapsed server minutes from restTime. Other checks only refresh LastOnline.
+            if (!isChekedOnline && PlayerPrefs.GetInt("Prize") != 1)
             {
 
                 if (!PlayerPrefs.HasKey("LastOnline"))
@@ -302,8 +302,8 @@ public class NetworkGlobalization : MonoBehaviour
             Connect();
         }
 
-        // The minute counter runs only while the last check succeeded.
-        if (internetConnection)
+        // The minute counter runs only while the last check succeeded and the prize is locked.
+        if (internetConnection && PlayerPrefs.GetInt("Prize") != 1)
         {
             timeToAdd += Time.deltaTime;
             if (timeToAdd > timeToCheck)

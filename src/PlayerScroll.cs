@@ -75,7 +75,6 @@ public class PlayerScroll : MonoBehaviour
             pos = new Vector3(float.Parse(splitted[0]), float.Parse(splitted[1]), float.Parse(splitted[2]));
             rectObj.position = pos;
 
-            // If the saved name matches no ball, neither ChangePlayer nor selected is updated.
             foreach(Transform t in playerVariables)
             {
                 if (t.name == splitted[3])
@@ -84,6 +83,12 @@ public class PlayerScroll : MonoBehaviour
                     selected = t;
                     break;
                 }
+            }
+            // If the saved name matches no ball, the ball nearest the loaded position is selected.
+            if (selected == null)
+            {
+                selected = playerVariables[0];
+                GoToClose();
             }
         }
         else
@@ -97,13 +102,14 @@ public class PlayerScroll : MonoBehaviour
 
     public void GoToClose()
     {
-        // Picks the ball whose x is closest to scrollPosition.x.
+        // Picks the ball whose x is closest to scrollPosition.x; of two at the same distance, the
+        // later one in playerVariables.
         Dictionary<float, Transform> distances = new Dictionary<float, Transform>();
 
         foreach (Transform t in playerVariables)
         {
             float offs = Mathf.Abs(t.position.x - scrollPosition.x);
-            distances.Add(offs, t);
+            distances[offs] = t;
         }
 
         List<float> d = distances.Keys.ToList();

@@ -498,6 +498,7 @@ public class SpawnController : MonoBehaviour
         startBlock.GetComponent<MeshRenderer>().material.color = startColor;
 
         currentArmorSpawnTime = armorSpawnTime;
+        currentMagnetSpawnTime = 0;
 
         currentZ = tempCurrentZ;
 

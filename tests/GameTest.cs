@@ -24,6 +24,7 @@ public abstract class GameTest
         PlayerPrefs.path = Path.GetTempFileName();
         EngineLoop.Clear();
         Boost.val = 1;
+        PlayerScroll.selected = null;
         GameController.globalTime = 0;
         UnityEngine.Random.InitState(7);
         Online(false);

@@ -18,6 +18,9 @@ public class JobTests : GameTest
         PlayerPrefs.SetInt("rightArr", 1);
         PlayerPrefs.SetInt("map2", 1);
         PlayerPrefs.SetInt("Prize", 1);
+        PlayerPrefs.SetString("restTime", "30");
+        PlayerPrefs.SetString("LastOnline", DateTime.UtcNow.AddMinutes(-5).ToString("yyyy-MM-dd-HH-mm-ss"));
+        Online(true);
         Launch();
 
         Assert.Equal(GameMode.Menu, Game.gameMod);
@@ -31,6 +34,10 @@ public class JobTests : GameTest
         Assert.False(Find("mapLock").GetComponent<Image>().enabled);
         Assert.NotNull(Find("best"));
         Assert.True(Find("GiveCoins").GetComponent<TicTacUI>().enabled);
+
+        // The first online check leaves the unlocked prize's countdown alone.
+        Run("wait 11");
+        Assert.Equal("30", PlayerPrefs.GetString("restTime"));
     }
 
     [Fact]
@@ -117,6 +124,10 @@ public class JobTests : GameTest
         {
             Assert.Equal(new Vector3(-40, -40, 0), pool.GetChild(i).position);
         }
+
+        // The next round's magnet comes as early as the first round's.
+        Run("tap map1", "wait 3.5");
+        Assert.True(magnet.gameObject.activeSelf);
     }
 
     [Fact]
@@ -283,6 +294,10 @@ public class JobTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Prize"));
         Assert.True(Find("GiveCoins").GetComponent<TicTacUI>().enabled);
         Assert.Null(Find("Ads"));
+
+        // Once unlocked, the minute ticks stop counting the prize down.
+        Run("wait 60");
+        Assert.Equal("29", PlayerPrefs.GetString("restTime"));
     }
 
     [Fact]

@@ -31,6 +31,20 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void BallStrip_SavedNameOfNoBall_SelectsTheNearest_ATieTheLater()
+    {
+        PlayerPrefs.SetString("PLAYER_SCROLL", "-2 0 0 removed");
+        Launch();
+        Assert.Equal("second", Ball.name);
+
+        // Released halfway between the second and the third ball.
+        Run("drag 488 320 360 320", "wait 2");
+        Assert.Equal("third", Ball.name);
+        Run("tap map1");
+        Assert.Equal(GameMode.BeginToPlay, Game.gameMod);
+    }
+
+    [Fact]
     public void TooFewCoins_BuyNeitherABallNorAMap()
     {
         PlayerPrefs.SetInt("Coins", 100);
