@@ -27,7 +27,7 @@ public class Magnet : MonoBehaviour {
 
         for (int i = 0; i < count; i++)
         {
-            GameObject objCube = Instantiate(originalCubeCoin) as GameObject;
+            GameObject objCube = Instantiate(originalCubeCoin);
             objCube.transform.SetParent(parent);
             objCube.transform.localPosition = Vector3.zero;
             // This tag is what OnTriggerStay looks for, so only pooled copies get pulled in.

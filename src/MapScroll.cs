@@ -34,7 +34,7 @@ public class MapScroll : MonoBehaviour
         rightBorder = 0f;
         // Pages extend to the left of 0, so 4 children give a leftBorder of -1980. rightBorder 0
         // is the first page.
-        leftBorder = (gameObject.transform.childCount - 1) * -660;
+        leftBorder = (gameObject.transform.childCount - 1) * -step;
         rectTr = GetComponent<RectTransform>();
         currPos = rectTr.anchoredPosition.x;
         gameControl = Camera.main.GetComponent<GameController>();
