@@ -15,14 +15,14 @@ public class MapShopItem : MonoBehaviour
     public int cost;
     int buy;
     Image buyImg;
-    Transform costTest;
+    Transform costText;
     public Transform bestText;
     // Start is called before the first frame update
     void Start()
     {
         buyImg = GetComponent<Image>();
         // The first child is the cost label.
-        costTest = transform.GetChild(0).transform;
+        costText = transform.GetChild(0).transform;
         LoadStats();
     }
 
@@ -31,7 +31,7 @@ public class MapShopItem : MonoBehaviour
         buy = 1;
         SaveStats();
         buyImg.enabled = false;
-        costTest.gameObject.SetActive(false);
+        costText.gameObject.SetActive(false);
         bestText.gameObject.SetActive(true);
     }
     void SaveStats()
@@ -55,13 +55,13 @@ public class MapShopItem : MonoBehaviour
             {
                 bestText.gameObject.SetActive(false);
                 buyImg.enabled = true;
-                costTest.gameObject.SetActive(true);
+                costText.gameObject.SetActive(true);
             }
             else
             {
                 bestText.gameObject.SetActive(true);
                 buyImg.enabled = false;
-                costTest.gameObject.SetActive(false);
+                costText.gameObject.SetActive(false);
             }
         }
     }

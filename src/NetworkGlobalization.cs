@@ -89,13 +89,13 @@ public class NetworkGlobalization : MonoBehaviour
     public IEnumerator CheckOnline()
     {
 
-        WWW wwwLocalized = new WWW("http://timeserver.example/index.php");
-        yield return wwwLocalized;
+        WWW www = new WWW("http://timeserver.example/index.php");
+        yield return www;
 
 
-        if (wwwLocalized.error != null)
+        if (www.error != null)
         {
-            Debug.Log(wwwLocalized.error.ToString());
+            Debug.Log(www.error.ToString());
             NoConnection();
             internetConnection = false;
         }
@@ -112,8 +112,8 @@ public class NetworkGlobalization : MonoBehaviour
 
                 if (!PlayerPrefs.HasKey("LastOnline"))
                 {
-                    PlayerPrefs.SetString("LastOnline", wwwLocalized.text);
-                    Debug.Log(wwwLocalized.text + "  /////////// CHEKED   !!!!!");
+                    PlayerPrefs.SetString("LastOnline", www.text);
+                    Debug.Log(www.text + "  /////////// CHEKED   !!!!!");
                 }
 
                 // Seeded from the displayed text. int.Parse below throws if that text is not a
@@ -127,7 +127,7 @@ public class NetworkGlobalization : MonoBehaviour
                 string format = "yyyy-MM-dd-HH-mm-ss";
                 // The server reply must match this format exactly, or ParseExact throws. A gap of
                 // 45.5 minutes floors to 45, so with restTime 30 the prize unlocks.
-                TimeSpan dif = DateTime.ParseExact(wwwLocalized.text, format, CultureInfo.InvariantCulture) - DateTime.ParseExact(PlayerPrefs.GetString("LastOnline"), format, CultureInfo.InvariantCulture);
+                TimeSpan dif = DateTime.ParseExact(www.text, format, CultureInfo.InvariantCulture) - DateTime.ParseExact(PlayerPrefs.GetString("LastOnline"), format, CultureInfo.InvariantCulture);
 
                 int min = Mathf.FloorToInt((float)dif.TotalMinutes);
                 int currentMin = int.Parse(PlayerPrefs.GetString("restTime"));
@@ -165,18 +165,18 @@ public class NetworkGlobalization : MonoBehaviour
 
     public IEnumerator SaveTimeParams()
     {
-        WWW wwwLocalized = new WWW("http://timeserver.example/index.php");
-        yield return wwwLocalized;
+        WWW www = new WWW("http://timeserver.example/index.php");
+        yield return www;
 
 
-        if (wwwLocalized.error != null)
+        if (www.error != null)
         {
-            Debug.Log(wwwLocalized.error.ToString());
+            Debug.Log(www.error.ToString());
             
         }
         else
         {
-            PlayerPrefs.SetString("LastOnline", wwwLocalized.text);
+            PlayerPrefs.SetString("LastOnline", www.text);
         }
     }
 
