@@ -112,30 +112,29 @@ public class PlayerScroll : MonoBehaviour
             distances[offs] = t;
         }
 
-        List<float> d = distances.Keys.ToList();
-        var sorted = d.OrderBy(p => p).ToList();
-        Transform t1 = distances[sorted.First()];
+        var sorted = distances.Keys.OrderBy(p => p).ToList();
+        Transform closest = distances[sorted.First()];
         float retOffs = sorted.First();
         // The previous ball's PlayerController is disabled first, so only the selected ball keeps
         // it enabled. selected must already be set, as LoadPlayer does.
         selected.GetComponent<PlayerController>().enabled = false;
-        t1.GetComponent<PlayerController>().enabled = true;
-        gameControl.ChangePlayer(t1);
-        selected = t1;
+        closest.GetComponent<PlayerController>().enabled = true;
+        gameControl.ChangePlayer(closest);
+        selected = closest;
 
 
         // The direction depends on which side of x = 0 the ball is on. For a ball at -1.5 with
         // scrollPosition.x 0, the strip moves +1.5. The saved position is the end of the snap, not
         // the current one.
-        if (t1.position.x < 0)
+        if (closest.position.x < 0)
         {
             StartAnim(retOffs);
-            SavePlayer(new Vector3(rectObj.position.x + retOffs, rectObj.position.y, rectObj.position.z), t1.name);
+            SavePlayer(new Vector3(rectObj.position.x + retOffs, rectObj.position.y, rectObj.position.z), closest.name);
         }
         else
         {
             StartAnim(-retOffs);
-            SavePlayer(new Vector3(rectObj.position.x - retOffs, rectObj.position.y, rectObj.position.z), t1.name);
+            SavePlayer(new Vector3(rectObj.position.x - retOffs, rectObj.position.y, rectObj.position.z), closest.name);
         }
     }
 
@@ -146,19 +145,18 @@ public class PlayerScroll : MonoBehaviour
     {
 
             float offs = Mathf.Abs(t.position.x - scrollPosition.x);
-            Transform t1 = t;
             selected.GetComponent<PlayerController>().enabled = false;
-            t1.GetComponent<PlayerController>().enabled = true;
-            gameControl.ChangePlayer(t1);
-            selected = t1;
-            if (t1.position.x < 0)
+            t.GetComponent<PlayerController>().enabled = true;
+            gameControl.ChangePlayer(t);
+            selected = t;
+            if (t.position.x < 0)
             {
-                SavePlayer(new Vector3(rectObj.position.x + offs, rectObj.position.y, rectObj.position.z), t1.name);
+                SavePlayer(new Vector3(rectObj.position.x + offs, rectObj.position.y, rectObj.position.z), t.name);
                 rectObj.position  = new Vector3 (rectObj.position.x + offs, rectObj.position.y, rectObj.position.z);
             }
             else
             {
-                SavePlayer(new Vector3(rectObj.position.x - offs, rectObj.position.y, rectObj.position.z), t1.name);
+                SavePlayer(new Vector3(rectObj.position.x - offs, rectObj.position.y, rectObj.position.z), t.name);
                 rectObj.position = new Vector3(rectObj.position.x - offs, rectObj.position.y, rectObj.position.z);
             }
     }
